@@ -520,7 +520,10 @@ namespace МКЭ_Холецкий
             Array.Resize(ref b_arr, Nsum);
             u_arr = new M_Zip();
 
-            user_function.ZfromFunc();
+            if (ParamCount > 0)
+                ZfromPic(ParamStr(1));
+            else
+                user_function.ZfromFunc();
 
             a = DateTime.Now;
             Println("Start integrate");
