@@ -78,8 +78,8 @@ namespace Graph3D
         public static void Redraw(Action p) => p();
         public static void Invoke(Action p) => p();
 
-        static string Count<T>() =>
-            $"{Scene.OfType<T>().Count()} ({Scene.OfType<T>().Count(o => (o as Object3D).Visible)} visible)";
+        static string Count<T>() where T : Object3D =>
+            $"{Scene.OfType<T>().Count()} ({Scene.OfType<T>().Count(o => o.Visible)} visible)";
 
         /// <summary>
         /// The window's life: each line of standard input is a key (a letter) or "mouse X Y [button]";

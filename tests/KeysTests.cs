@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -15,7 +16,7 @@ public class KeysTests
     // The handler that MainBody registered with the window.
     static void Press(Key k) => OnKeyDown(k);
 
-    static int Visible(System.Collections.Generic.List<TriangleT> l) => l.Count(t => t.Visible);
+    static int Visible(List<TriangleT> l) => l.Count(t => t.Visible);
 
     [Fact]
     public void EachKeyDrawsAndASecondPressUndoes()
