@@ -102,23 +102,23 @@ namespace МКЭ_Холецкий
                     b_arr[N0_] += basis_integrator.integrate_basis(integral_Triangle, B1, B1, B2, B2, B3, B3, BA, BA, false) * T0.P0.Z;
                 }
 
-                if (N0_ >= 0 && N1_ >= 0)
+                if (N0_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, B1, C1, B2, C2, B3, C3, BA, CA, true), N0_, N1_);
+                    if (N1_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, B1, C1, B2, C2, B3, C3, BA, CA, true), N0_, N1_);
 
                     b_arr[N0_] += basis_integrator.integrate_basis(integral_Triangle, B1, C1, B2, C2, B3, C3, BA, CA, false) * T0.P1.Z;
                 }
 
-                if (N0_ >= 0 && N2_ >= 0)
+                if (N0_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, B1, D1, B2, D2, B3, D3, BA, DA, true), N0_, N2_);
+                    if (N2_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, B1, D1, B2, D2, B3, D3, BA, DA, true), N0_, N2_);
 
                     b_arr[N0_] += basis_integrator.integrate_basis(integral_Triangle, B1, D1, B2, D2, B3, D3, BA, DA, false) * T0.P2.Z;
                 }
 
-                if (N1_ >= 0 && N0_ >= 0)
+                if (N1_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, C1, B1, C2, B2, C3, B3, CA, BA, true), N1_, N0_);
+                    if (N0_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, C1, B1, C2, B2, C3, B3, CA, BA, true), N1_, N0_);
 
                     b_arr[N1_] += basis_integrator.integrate_basis(integral_Triangle, C1, B1, C2, B2, C3, B3, CA, BA, false) * T0.P0.Z;
                 }
@@ -130,23 +130,23 @@ namespace МКЭ_Холецкий
                     b_arr[N1_] += basis_integrator.integrate_basis(integral_Triangle, C1, C1, C2, C2, C3, C3, CA, CA, false) * T0.P1.Z;
                 }
 
-                if (N2_ >= 0 && N1_ >= 0)
+                if (N1_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, C1, D1, C2, D2, C3, D3, CA, DA, true), N1_, N2_);
+                    if (N2_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, C1, D1, C2, D2, C3, D3, CA, DA, true), N1_, N2_);
 
                     b_arr[N1_] += basis_integrator.integrate_basis(integral_Triangle, C1, D1, C2, D2, C3, D3, CA, DA, false) * T0.P2.Z;
                 }
 
-                if (N2_ >= 0 && N0_ >= 0)
+                if (N2_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, D1, B1, D2, B2, D3, B3, DA, BA, true), N2_, N0_);
+                    if (N0_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, D1, B1, D2, B2, D3, B3, DA, BA, true), N2_, N0_);
 
                     b_arr[N2_] += basis_integrator.integrate_basis(integral_Triangle, D1, B1, D2, B2, D3, B3, DA, BA, false) * T0.P0.Z;
                 }
 
-                if (N2_ >= 0 && N1_ >= 0)
+                if (N2_ >= 0)
                 {
-                    u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, D1, C1, D2, C2, D3, C3, DA, CA, true), N2_, N1_);
+                    if (N1_ >= 0) u_arr.Add_U(basis_integrator.integrate_basis(integral_Triangle, D1, C1, D2, C2, D3, C3, DA, CA, true), N2_, N1_);
 
                     b_arr[N2_] += basis_integrator.integrate_basis(integral_Triangle, D1, C1, D2, C2, D3, C3, DA, CA, false) * T0.P1.Z;
                 }

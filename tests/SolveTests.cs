@@ -19,7 +19,12 @@ public class SolveTests
     public void SolutionMatchesTheExactOneAtEveryVertex()
     {
         foreach (var (_, U) in MeshVertices())
-            Assert.InRange(U.Z - Math.Sin(Math.PI * (U.X * U.X + U.Y * U.Y)), -0.02, 0.02);
+        {
+            double error = U.Z - Math.Sin(Math.PI * (U.X * U.X + U.Y * U.Y));
+            Assert.InRange(error, -0.02, 0.02);
+            // Next to the edge the load takes in the source at the boundary vertices as well.
+            if (U.X * U.X + U.Y * U.Y > 0.81) Assert.InRange(error, -0.003, 0.003);
+        }
     }
 
     [Fact]
