@@ -496,7 +496,7 @@ namespace МКЭ_Холецкий
 
         public static void MainBody()
         {
-            var V = new eg();
+            var mouse = new MouseHandler();
             GraphABC.GraphABC.SetConsoleIO();
             GraphABC.GraphABC.Window().Minimize();
 
@@ -578,7 +578,7 @@ namespace МКЭ_Холецкий
             Window.Title = "Рисунок сформирован";
             
             Println("End draw:", DateTime.Now - a); a = DateTime.Now;
-            OnMouseMove += V.pb;
+            OnMouseMove += mouse.ShowPosition;
             // The centre vertex has the highest number, so it is the last unknown.
             Println("U(0,0,0) =", U.Last());
 

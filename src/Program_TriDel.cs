@@ -27,12 +27,12 @@ namespace МКЭ_Холецкий
             }
         }
 
-        public class eg
+        public class MouseHandler
         {
             /// <summary>
             /// Mouse move: shows the cursor's position in the window title.
             /// </summary>
-            public void pb(double x, double y, int mousebutton)
+            public void ShowPosition(double x, double y, int mousebutton)
             {
                 Window.Title = "x = " + x + ", y = " + y;
             }
