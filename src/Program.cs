@@ -232,11 +232,11 @@ namespace МКЭ_Холецкий
             for (int ix = 0; ix < TrArr.Count; ix++)
                 for (int i = 0; i < TrArr[ix].Count; i++)
                 {
-                    // Maps x,y in [-1,1] to pixel coordinates with a scale of 1000 and an offset
-                    // of 1000, so the image must be at least 2001 pixels on each side.
-                    TrArr[ix][i].P0.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P0.X * 1000) + 1000, PABCImpl.Round(TrArr[ix][i].P0.Y * 1000) + 1000).R - 90) / 1000.0;
-                    TrArr[ix][i].P1.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P1.X * 1000) + 1000, PABCImpl.Round(TrArr[ix][i].P1.Y * 1000) + 1000).R - 90) / 1000.0;
-                    TrArr[ix][i].P2.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P2.X * 1000) + 1000, PABCImpl.Round(TrArr[ix][i].P2.Y * 1000) + 1000).R - 90) / 1000.0;
+                    // Maps x,y in [-1,1] to pixel coordinates with a scale and an offset of scaleXY,
+                    // so the image must be at least 2001 pixels on each side.
+                    TrArr[ix][i].P0.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P0.X * scaleXY) + scaleXY, PABCImpl.Round(TrArr[ix][i].P0.Y * scaleXY) + scaleXY).R - 90.0) / scaleZ;
+                    TrArr[ix][i].P1.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P1.X * scaleXY) + scaleXY, PABCImpl.Round(TrArr[ix][i].P1.Y * scaleXY) + scaleXY).R - 90.0) / scaleZ;
+                    TrArr[ix][i].P2.Z = (P.GetPixel(PABCImpl.Round(TrArr[ix][i].P2.X * scaleXY) + scaleXY, PABCImpl.Round(TrArr[ix][i].P2.Y * scaleXY) + scaleXY).R - 90.0) / scaleZ;
 
                     double min = Min(TrArr[ix][i].P0.Z, TrArr[ix][i].P1.Z, TrArr[ix][i].P2.Z);
                     double max = Max(TrArr[ix][i].P0.Z, TrArr[ix][i].P1.Z, TrArr[ix][i].P2.Z);
