@@ -306,26 +306,17 @@ namespace МКЭ_Холецкий
                         A1.Z = (x1 * A1.X + x2 * A1.Y + x3) / y_s;
                         B1.Z = (x1 * B1.X + x2 * B1.Y + x3) / y_s;
                         C1.Z = (x1 * C1.X + x2 * C1.Y + x3) / y_s;
-                        var u0 = A1;
-                        var v0 = B1;
-                        var w0 = C1;
-                        B_All.Add(Triangle(u0, v0, w0, mat_1));
+                        B_All.Add(Triangle(A1, B1, C1, mat_1));
 
                         A1.Z = (y1 * A1.X + y2 * A1.Y + y3) / x_s;
                         B1.Z = (y1 * B1.X + y2 * B1.Y + y3) / x_s;
                         C1.Z = (y1 * C1.X + y2 * C1.Y + y3) / x_s;
-                        var u1 = A1;
-                        var v1 = B1;
-                        var w1 = C1;
-                        B_All.Add(Triangle(u1, v1, w1, mat_2));
+                        B_All.Add(Triangle(A1, B1, C1, mat_2));
 
                         A1.Z = (y4 * A1.X + x4 * A1.Y + x5) / y5;
                         B1.Z = (y4 * B1.X + x4 * B1.Y + x5) / y5;
                         C1.Z = (y4 * C1.X + x4 * C1.Y + x5) / y5;
-                        var u2 = A1;
-                        var v2 = B1;
-                        var w2 = C1;
-                        B_All.Add(Triangle(u2, v2, w2, mat_3));
+                        B_All.Add(Triangle(A1, B1, C1, mat_3));
                     }
                 }
             }
