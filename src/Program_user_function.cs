@@ -44,10 +44,8 @@ namespace МКЭ_Холецкий
                 /// <summary>
                 /// user function - измените тело функции
                 /// </summary>
-                public static double user_f(user_function sdl, Point3D P0)
+                public static double user_f(user_function owner, Point3D P0)
                 {
-                    User sdls = new User(sdl);
-
                     // Coordinates are normalised by R, so the source is defined on the unit disk
                     // whatever R is.
                     double x3_ = P0.X / (Program.R);
