@@ -63,7 +63,7 @@ namespace МКЭ_Холецкий
         {
             public static void Draw3D_U()
             {
-                U_drawing user_Function = new U_drawing();
+                U_drawing drawing = new U_drawing();
 
                 Point3D A1, B1, C1;
                 Material m_U = DiffuseMaterial(ARGB(255, 255, 180, 255));
@@ -86,9 +86,9 @@ namespace МКЭ_Холецкий
                             // cross-section line.
                             if (Min(i_t.P1.Y, i_t.P2.Y, i_t.P3.Y) <= 0 && Max(i_t.P1.Y, i_t.P2.Y, i_t.P3.Y) >= 0)
                             {
-                                Point3D i_1 = Draw3D_U_base.P_P(user_Function, i_t.P1, i_t.P2, "XZ");
-                                Point3D i_2 = Draw3D_U_base.P_P(user_Function, i_t.P2, i_t.P3, "XZ");
-                                Point3D i_3 = Draw3D_U_base.P_P(user_Function, i_t.P3, i_t.P1, "XZ");
+                                Point3D i_1 = Draw3D_U_base.P_P(drawing, i_t.P1, i_t.P2, "XZ");
+                                Point3D i_2 = Draw3D_U_base.P_P(drawing, i_t.P2, i_t.P3, "XZ");
+                                Point3D i_3 = Draw3D_U_base.P_P(drawing, i_t.P3, i_t.P1, "XZ");
 
                                 if (i_1 == BadPoint)
                                     Polygon3D(Seq(i_2, i_3), 3, RGB(255, 0, 255));
@@ -104,9 +104,9 @@ namespace МКЭ_Холецкий
 
                             if (Min(i_t.P1.X, i_t.P2.X, i_t.P3.X) <= 0 && Max(i_t.P1.X, i_t.P2.X, i_t.P3.X) >= 0)
                             {
-                                Point3D i_1 = Draw3D_U_base.P_P(user_Function, i_t.P1, i_t.P2, "YZ");
-                                Point3D i_2 = Draw3D_U_base.P_P(user_Function, i_t.P2, i_t.P3, "YZ");
-                                Point3D i_3 = Draw3D_U_base.P_P(user_Function, i_t.P3, i_t.P1, "YZ");
+                                Point3D i_1 = Draw3D_U_base.P_P(drawing, i_t.P1, i_t.P2, "YZ");
+                                Point3D i_2 = Draw3D_U_base.P_P(drawing, i_t.P2, i_t.P3, "YZ");
+                                Point3D i_3 = Draw3D_U_base.P_P(drawing, i_t.P3, i_t.P1, "YZ");
 
                                 if (i_1 == BadPoint)
                                     Polygon3D(Seq(i_2, i_3), 3, RGB(0, 255, 255));
