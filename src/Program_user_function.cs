@@ -48,11 +48,11 @@ namespace МКЭ_Холецкий
                 {
                     // Coordinates are normalised by R, so the source is defined on the unit disk
                     // whatever R is.
-                    double x3_ = P0.X / (Program.R);
-                    double y3_ = P0.Y / (Program.R);
+                    double x = P0.X / (Program.R);
+                    double y = P0.Y / (Program.R);
                     // This is (1 + 4π²r²)·sin(πr²) − 4π·cos(πr²) with r² = x² + y².
-                    return Sin(Math.PI * (x3_ * x3_ + y3_ * y3_)) + 4 * Math.PI * Math.PI * x3_ * x3_ * Sin(Math.PI * (x3_ * x3_ + y3_ * y3_)) - 4 * Math.PI * Cos(Math.PI * (x3_ * x3_ + y3_ * y3_))
-                           + 4 * Math.PI * Math.PI * y3_ * y3_ * Sin(Math.PI * (x3_ * x3_ + y3_ * y3_));
+                    return Sin(Math.PI * (x * x + y * y)) + 4 * Math.PI * Math.PI * x * x * Sin(Math.PI * (x * x + y * y)) - 4 * Math.PI * Cos(Math.PI * (x * x + y * y))
+                           + 4 * Math.PI * Math.PI * y * y * Sin(Math.PI * (x * x + y * y));
                 }
             }
 
