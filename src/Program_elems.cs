@@ -171,10 +171,8 @@ namespace МКЭ_Холецкий
                 /// <summary>
                 /// Непосредственно интегрирует.
                 /// </summary>
-                public static double integrate_basis(triangle_integrator a, double ai, double aj, double bi, double bj, double ci, double cj, double di, double dj, bool diff)
+                public static double integrate_basis(triangle_integrator triangle, double ai, double aj, double bi, double bj, double ci, double cj, double di, double dj, bool diff)
                 {
-                    basis_integrator integrate_Basis = new basis_integrator(a);
-
                     double res = 0;
 
                     Polynom fi, gi, a1;
@@ -198,20 +196,20 @@ namespace МКЭ_Холецкий
 
                     // Skips a strip whose width is below dr/1000, because there the line slopes
                     // become unbounded.
-                    if (Abs(integrate_Basis.T0.KMid.X - integrate_Basis.T0.KMin.X) > jacobian_abs)
+                    if (Abs(triangle.KMid.X - triangle.KMin.X) > jacobian_abs)
                     {
-                        a2 = powr * (bi * bj / 3 * (integrate_Basis.T0.FxLU * integrate_Basis.T0.FxLU * integrate_Basis.T0.FxLU - integrate_Basis.T0.FxLD * integrate_Basis.T0.FxLD * integrate_Basis.T0.FxLD) + fi / 2 * (integrate_Basis.T0.FxLU * integrate_Basis.T0.FxLU - integrate_Basis.T0.FxLD * integrate_Basis.T0.FxLD) + gi * a1 * (integrate_Basis.T0.FxLU - integrate_Basis.T0.FxLD)) / di / dj + powd * condition * (integrate_Basis.T0.FxLU - integrate_Basis.T0.FxLD);
+                        a2 = powr * (bi * bj / 3 * (triangle.FxLU * triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD * triangle.FxLD) + fi / 2 * (triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD) + gi * a1 * (triangle.FxLU - triangle.FxLD)) / di / dj + powd * condition * (triangle.FxLU - triangle.FxLD);
                         // PInt is used as the antiderivative in x, so the strip integral is its
                         // value difference between the strip's ends.
                         a2 = a2.PInt();
-                        res += a2.Value(integrate_Basis.T0.KMid.X) - a2.Value(integrate_Basis.T0.KMin.X);
+                        res += a2.Value(triangle.KMid.X) - a2.Value(triangle.KMin.X);
                     }
 
-                    if (Abs(integrate_Basis.T0.KMax.X - integrate_Basis.T0.KMid.X) > jacobian_abs)
+                    if (Abs(triangle.KMax.X - triangle.KMid.X) > jacobian_abs)
                     {
-                        a2 = powr * (bi * bj / 3 * (integrate_Basis.T0.FxRU * integrate_Basis.T0.FxRU * integrate_Basis.T0.FxRU - integrate_Basis.T0.FxRD * integrate_Basis.T0.FxRD * integrate_Basis.T0.FxRD) + fi / 2 * (integrate_Basis.T0.FxRU * integrate_Basis.T0.FxRU - integrate_Basis.T0.FxRD * integrate_Basis.T0.FxRD) + gi * a1 * (integrate_Basis.T0.FxRU - integrate_Basis.T0.FxRD)) / di / dj + powd * condition * (integrate_Basis.T0.FxRU - integrate_Basis.T0.FxRD);
+                        a2 = powr * (bi * bj / 3 * (triangle.FxRU * triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD * triangle.FxRD) + fi / 2 * (triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD) + gi * a1 * (triangle.FxRU - triangle.FxRD)) / di / dj + powd * condition * (triangle.FxRU - triangle.FxRD);
                         a2 = a2.PInt();
-                        res += a2.Value(integrate_Basis.T0.KMax.X) - a2.Value(integrate_Basis.T0.KMid.X);
+                        res += a2.Value(triangle.KMax.X) - a2.Value(triangle.KMid.X);
                     }
                     return res;
                 }
