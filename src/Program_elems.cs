@@ -176,38 +176,38 @@ namespace МКЭ_Холецкий
                     double res = 0;
 
                     Polynom fi, gi, a1;
-                    double condition;
+                    double gradient_product;
                     Polynom a2;
-                    double jacobian_abs;
+                    double min_width;
                     int powd, powr;
 
                     fi = new Polynom(ci * bj + cj * bi, ai * bj + aj * bi);
                     gi = new Polynom(ci, ai);
                     a1 = new Polynom(cj, aj);
-                    condition = 0;
+                    gradient_product = 0;
 
                     // Gradient dot product of two linear basis functions; it is constant over the
                     // triangle.
-                    if (diff) condition = (ai * aj + bi * bj) / di / dj;
+                    if (diff) gradient_product = (ai * aj + bi * bj) / di / dj;
 
-                    jacobian_abs = Program.dr / 1000;
+                    min_width = Program.dr / 1000;
                     powd = 1;
                     powr = 1;
 
                     // Skips a strip whose width is below dr/1000, because there the line slopes
                     // become unbounded.
-                    if (Abs(triangle.KMid.X - triangle.KMin.X) > jacobian_abs)
+                    if (Abs(triangle.KMid.X - triangle.KMin.X) > min_width)
                     {
-                        a2 = powr * (bi * bj / 3 * (triangle.FxLU * triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD * triangle.FxLD) + fi / 2 * (triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD) + gi * a1 * (triangle.FxLU - triangle.FxLD)) / di / dj + powd * condition * (triangle.FxLU - triangle.FxLD);
+                        a2 = powr * (bi * bj / 3 * (triangle.FxLU * triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD * triangle.FxLD) + fi / 2 * (triangle.FxLU * triangle.FxLU - triangle.FxLD * triangle.FxLD) + gi * a1 * (triangle.FxLU - triangle.FxLD)) / di / dj + powd * gradient_product * (triangle.FxLU - triangle.FxLD);
                         // PInt is used as the antiderivative in x, so the strip integral is its
                         // value difference between the strip's ends.
                         a2 = a2.PInt();
                         res += a2.Value(triangle.KMid.X) - a2.Value(triangle.KMin.X);
                     }
 
-                    if (Abs(triangle.KMax.X - triangle.KMid.X) > jacobian_abs)
+                    if (Abs(triangle.KMax.X - triangle.KMid.X) > min_width)
                     {
-                        a2 = powr * (bi * bj / 3 * (triangle.FxRU * triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD * triangle.FxRD) + fi / 2 * (triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD) + gi * a1 * (triangle.FxRU - triangle.FxRD)) / di / dj + powd * condition * (triangle.FxRU - triangle.FxRD);
+                        a2 = powr * (bi * bj / 3 * (triangle.FxRU * triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD * triangle.FxRD) + fi / 2 * (triangle.FxRU * triangle.FxRU - triangle.FxRD * triangle.FxRD) + gi * a1 * (triangle.FxRU - triangle.FxRD)) / di / dj + powd * gradient_product * (triangle.FxRU - triangle.FxRD);
                         a2 = a2.PInt();
                         res += a2.Value(triangle.KMax.X) - a2.Value(triangle.KMid.X);
                     }
