@@ -67,7 +67,7 @@ namespace МКЭ_Холецкий
         //***
         public static double d_ab(double xa, double ya, double xb, double yb)
         {
-        	return PABCSystem.PABCSystem.Sqrt(PABCSystem.PABCSystem.Sqr(xa - xb) + PABCSystem.PABCSystem.Sqr(ya - yb));
+        	return Sqrt(Sqr(xa - xb) + Sqr(ya - yb));
         }
 
         /// <summary>
